@@ -1,0 +1,19 @@
+/*
+ * Registers every Harmony patch in this assembly under one Harmony ID once, when the game loads.
+ */
+using System.Reflection;
+using HarmonyLib;
+using Verse;
+
+namespace MechWork;
+
+[StaticConstructorOnStartup]
+public static class MechWorkInit
+{
+    static MechWorkInit()
+    {
+        var harmony = new Harmony("MechWork.MechanoidAssignment");
+        var currentAssembly = Assembly.GetExecutingAssembly();
+        harmony.PatchAll(currentAssembly);
+    }
+}
