@@ -1,6 +1,5 @@
 /*
- * Tests of the mod's jobs through the stand-in's loading of the built mod folder and the patched
- * bill window.
+ * Tests of the mod's jobs: the stand-in loads the built mod folder and draws the patched window.
  */
 using System;
 using System.IO;

@@ -1,6 +1,6 @@
 /*
- * Stand-in for the game's start: loads a mod folder, opens the bill window for a mech-only bill on
- * a map of the named mechs, prints each draw and takes input lines as clicks.
+ * Stand-in for the game's start: loads a mod folder, opens the bill window of a mech-only bill on a
+ * map of the named mechs, prints each draw and takes lines as clicks.
  */
 using System;
 using System.Collections.Generic;
