@@ -120,12 +120,11 @@ public static class Patch_DialogBillConfig_DoWindowContents
         {
             foreach (var mech in allMechs.OrderBy(m => m.LabelShort))
             {
-                var capturedMech = mech;
                 // The action runs later, when the option is clicked, and restricts the bill to
                 // that one mech.
-                options.Add(new FloatMenuOption(capturedMech.LabelShortCap, () => {
-                    bill.SetPawnRestriction(capturedMech);
-                }, capturedMech, Color.white));
+                options.Add(new FloatMenuOption(mech.LabelShortCap, () => {
+                    bill.SetPawnRestriction(mech);
+                }, mech, Color.white));
             }
         }
         else
