@@ -13,7 +13,6 @@ public static class MechWorkInit
     static MechWorkInit()
     {
         var harmony = new Harmony("MechWork.MechanoidAssignment");
-        var currentAssembly = Assembly.GetExecutingAssembly();
-        harmony.PatchAll(currentAssembly);
+        harmony.PatchAll(Assembly.GetExecutingAssembly());
     }
 }
